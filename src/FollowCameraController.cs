@@ -1,0 +1,52 @@
+using UnityEngine;
+using Sirenix.OdinInspector;
+
+public class FollowCameraController : MonoBehaviour
+{
+	[SerializeField]
+	private FollowCameraSettings settings;
+	
+	private Camera _camera;
+	private Transform _target;
+	
+	public Transform Target
+	{
+		get
+		{
+			return _target;
+		}
+		
+		set
+		{
+			_target = value;
+			OnTargetSet();
+		}
+	}
+	
+	private void Awake()
+	{
+		_camera = GetComponent<Camera>();
+		// Pressing the settings button in play mode re-applies the offset and rotation to this
+		// camera without re-parenting it.
+		settings.onValueChanged.AddListener(()=>
+		{
+			UpdateOffset(settings.positionOffset);
+		});
+	}
+	
+	public void UpdateOffset(Vector3 offset)
+	{
+		transform.localPosition = offset;
+		// Multiplying by the identity leaves the Euler vector unchanged. The rotation is the
+		// settings rotation in the target's local space.
+		transform.localRotation = Quaternion.Euler(Quaternion.identity * settings.followRotation);
+	}
+	
+	private void OnTargetSet()
+	{
+		// The camera becomes a child of the target, so the offset below is local to the target and
+		// the camera follows it.
+		transform.parent = Target;
+		UpdateOffset(settings.positionOffset);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TaskTarget : MonoBehaviour
+{
+    [SerializeField] public TargetInfo info;
+}
