@@ -131,6 +131,8 @@ public static class Scenes
         {
             Engine.Wire(quest, ending, panel, "SetActive", true);
             Engine.Wire(quest, ending, game, "set_TimeScale", 0f);
+            // A player dragged by a belt is in its pool: taken out first, so clearing keeps it.
+            foreach (var belt in belts) Engine.Wire(quest, ending, belt, "RemoveFromPool", mover);
             Engine.Wire(quest, ending, conveyors, "ClearAll");
         }
         foreach (var button in retries)
