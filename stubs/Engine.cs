@@ -180,9 +180,9 @@ namespace UnityEngine
 
         /// <summary>Calls a message method (Awake, Update, OnTriggerEnter …) if the script has one;
         /// an exception is logged and the game goes on, as in Unity.</summary>
-        internal static void Call(Component c, string message, params object[] args)
+        internal static void Call(Object o, string message, params object[] args)
         {
-            Type type = c.GetType();
+            Type type = o.GetType();
             if (!messages.TryGetValue((type, message), out MethodInfo method))
             {
                 for (Type t = type; method == null && t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
@@ -191,7 +191,7 @@ namespace UnityEngine
                 messages[(type, message)] = method;
             }
             if (method == null) return;
-            try { Invoke(method, c, method.GetParameters().Length == 0 ? null : args); }
+            try { Invoke(method, o, method.GetParameters().Length == 0 ? null : args); }
             catch (Exception e) { LogException(e); }
         }
 
@@ -320,10 +320,8 @@ namespace UnityEngine
             Fill(asset);
             data?.Invoke(asset);
             assets.Add(asset);
-            foreach (string message in new[] { "Awake", "OnEnable" })
-                Fields(typeof(T)).Select(f => f.DeclaringType).Append(typeof(T)).Distinct()
-                    .Select(t => t.GetMethod(message, All | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null))
-                    .FirstOrDefault(m => m != null)?.Invoke(asset, null);
+            Call(asset, "Awake");
+            Call(asset, "OnEnable");
             return asset;
         }
 
