@@ -20,8 +20,8 @@ public static class Scenes
         var root = new GameObject("Menu");
         root.SetActive(false);
         var loader = Common(a, root.transform, out Transform debug);
-        Add<DestroyOnStart>(Node("EditorNote", root.transform));
-        Add<DestroyOnStart>(Node("Showcase", root.transform)).enabled = false;
+        Add<DestroyOnStart>(Add<Text>(Node("EditorNote", root.transform), "value", "Preview only").gameObject);
+        Add<DestroyOnStart>(Add<Text>(Node("Showcase", root.transform), "value", "New skins soon").gameObject).enabled = false;
 
         var preview = Add<PlayerInstance>(Node("Preview", root.transform), "settings", a.player);
         Engine.Set(preview, "instanceContainer", preview.transform);
