@@ -9,7 +9,6 @@ namespace UnityEngine
         internal static double now;
         public static float timeScale = 1;
         public static float deltaTime => Engine.FrameTime * timeScale;
-        public static float time => (float)now;
     }
 
     public static class Random

@@ -84,7 +84,7 @@ public class JobTests : Play
         StartGame();
         Transform camera = Object.FindObjectsOfType<Camera>().Single().transform;
         Assert.Equal((Player.position + new Vector3(0, 6, -6)).ToString(), camera.position.ToString());
-        Assert.Equal((Quaternion.Euler(40, 0, 0) * Vector3.forward).ToString(), camera.forward.ToString());
+        Assert.Equal((Quaternion.Euler(new Vector3(40, 0, 0)) * Vector3.forward).ToString(), camera.forward.ToString());
         Do("axis Vertical 1", "wait 1");
         Assert.Equal((Player.position + new Vector3(0, 6, -6)).ToString(), camera.position.ToString());
         Assets.followCamera.positionOffset = new Vector3(0, 3, -3);
