@@ -104,7 +104,7 @@ namespace UnityEngine
             toDestroy.Clear();
         }
 
-        static MonoBehaviour[] Live() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToArray();
+        static MonoBehaviour[] Live() => Object.FindObjectsOfType<MonoBehaviour>();
         static bool Runs(MonoBehaviour m) => m.enabled && !m.destroyed && m.go.activeInHierarchy;
 
         static void Resume()

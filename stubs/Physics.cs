@@ -61,7 +61,7 @@ namespace UnityEngine
 
         internal static Vector3 OnFloor(Vector3 p) => new Vector3(p.x, Math.Max(0, p.y), p.z);
 
-        static Collider[] Colliders() => Engine.objects.SelectMany(g => g.components).OfType<Collider>().Where(c => c.alive).ToArray();
+        static Collider[] Colliders() => Object.FindObjectsOfType<Collider>().Where(c => c.alive).ToArray();
 
         /// <summary>True when the segment meets a collider; hit is the nearest.</summary>
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)
@@ -96,7 +96,7 @@ namespace UnityEngine
         /// <summary>One fixed step: bodies move, then trigger pairs raise OnTriggerEnter / OnTriggerExit.</summary>
         internal static void Step(float dt)
         {
-            foreach (Rigidbody body in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToArray())
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
             {
                 if (body.isKinematic) continue;
                 ConstantForce push = body.GetComponent<ConstantForce>();
