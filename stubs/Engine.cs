@@ -222,6 +222,8 @@ namespace UnityEngine
         static bool Creatable(Type t) => t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t)
             && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(All, Type.EmptyTypes) != null;
 
+        static bool IsSystem(Type t) => t.Namespace?.StartsWith("System") ?? false;
+
         /// <summary>Serialized fields of serializable classes, lists and strings are never null.</summary>
         internal static void Fill(object o)
         {
@@ -232,7 +234,7 @@ namespace UnityEngine
                 else if (Creatable(f.FieldType))
                 {
                     object value = Activator.CreateInstance(f.FieldType, true);
-                    if (!f.FieldType.Namespace?.StartsWith("System") ?? true) Fill(value);
+                    if (!IsSystem(f.FieldType)) Fill(value);
                     f.SetValue(o, value);
                 }
             }
@@ -301,7 +303,7 @@ namespace UnityEngine
                     return copy;
             }
             Type t = value.GetType();
-            if (!Creatable(t) || t.Namespace != null && t.Namespace.StartsWith("System")) return value;
+            if (!Creatable(t) || IsSystem(t)) return value;
             object result = Activator.CreateInstance(t, true);
             foreach (FieldInfo f in Fields(t).Where(Serialized)) f.SetValue(result, CopyValue(f.GetValue(value), clones));
             return result;
