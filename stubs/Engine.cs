@@ -172,6 +172,7 @@ namespace UnityEngine
             if (g.activeInHierarchy) Deactivate(g);
             foreach (Transform child in g.transform.children.ToArray()) DestroyNow(child.go);
             g.transform.parent?.children.Remove(g.transform);
+            foreach (Component c in g.components.Where(c => c.awoken)) Call(c, "OnDestroy");
             foreach (Component c in g.components) c.destroyed = true;
             coroutines.RemoveAll(r => r.owner.go == g);
             g.destroyed = true;

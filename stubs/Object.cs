@@ -62,6 +62,9 @@ namespace UnityEngine
         /// <summary>False for a prefab and everything under it, and for what lies under an inactive parent.</summary>
         public bool activeInHierarchy => active && !prefab && !destroyed && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
+        /// <summary>Invalid for a prefab and everything under it, which lie in no scene.</summary>
+        public SceneManagement.Scene scene => new SceneManagement.Scene { valid = !prefab && (transform.parent is null || transform.parent.gameObject.scene.IsValid()) };
+
         public void SetActive(bool value)
         {
             bool was = activeInHierarchy;
@@ -180,6 +183,8 @@ namespace UnityEngine
             Engine.ActiveChanged(go, was);
         }
 
+        public bool IsChildOf(Transform parent) => this == parent || (parentTransform != null && parentTransform.IsChildOf(parent));
+
         public Vector3 TransformPoint(Vector3 local) => position + rotation * local;
 
         public void Rotate(Vector3 axis, float angle, Space relativeTo)
@@ -188,6 +193,11 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = localRotation * turn;
             else rotation = turn * rotation;
         }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public sealed class Coroutine

@@ -13,8 +13,9 @@ namespace UnityEngine
         public bool isTrigger;
 
         internal bool alive => enabled && !destroyed && go.activeInHierarchy;
-        /// <summary>Empty at the origin while the collider is off, as in Unity.</summary>
-        public Bounds bounds => alive ? new Bounds(transform.TransformPoint(Center), Size) : new Bounds();
+        /// <summary>Empty at the origin while the collider is off, as in Unity; a destroyed one throws.</summary>
+        public Bounds bounds => destroyed ? throw new MissingReferenceException(name + " has been destroyed")
+            : alive ? new Bounds(transform.TransformPoint(Center), Size) : new Bounds();
         internal virtual Vector3 Center => Vector3.zero;
         internal virtual Vector3 Size => Vector3.zero;
     }
