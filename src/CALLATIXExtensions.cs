@@ -14,9 +14,9 @@ public static class CALLATIXExtensions
 
         foreach (T go in Resources.FindObjectsOfTypeAll<T>())
         {
-            // Skips editor-only and internal objects, leaving scene instances, including inactive
-            // ones.
-            if (go.hideFlags == HideFlags.NotEditable || go.hideFlags == HideFlags.HideAndDontSave)
+            // Skips editor-only and internal objects and prefab assets, leaving scene instances,
+            // including inactive ones.
+            if (go.hideFlags == HideFlags.NotEditable || go.hideFlags == HideFlags.HideAndDontSave || !go.gameObject.scene.IsValid())
                 continue;
 
             objectsInScene.Add(go);
@@ -54,8 +54,9 @@ public static class CALLATIXExtensions
         // Casts from the camera to the bounds centre; hitting nothing also counts as visible.
         if (Physics.Linecast(origin.transform.position, toCheck.GetComponentInChildren<Renderer>().bounds.center, out hit))
         {
-            // Compared by name, so any object sharing the target's name counts as the target.
-            if (hit.transform.name != toCheck.name)
+            // Compared by name, so any object sharing the target's name counts as the target, and so
+            // does a collider on one of the target's children.
+            if (hit.transform.name != toCheck.name && !hit.transform.IsChildOf(toCheck.transform))
             {
                 return false;
             }

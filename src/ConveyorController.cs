@@ -89,8 +89,12 @@ public class ConveyorController : MonoBehaviour
 
     private void MoveItem(IMovable item)
     {
-        // Adding to the controlled list lets the slow and stop bonuses re-aim this item.
-        _controlledMovables.Add(item);
+        // Adding to the controlled list lets the slow and stop bonuses re-aim this item. A reused
+        // item may still be listed from its last run, and is not listed twice.
+        if (!_controlledMovables.Contains(item))
+        {
+            _controlledMovables.Add(item);
+        }
         item.MoveToPointWithSpeed(endPoint.position, settings.ConveyorSpeed);
     }
 
@@ -265,7 +269,13 @@ public class ConveyorController : MonoBehaviour
 
     public void ActivateConveyour()
     {
-        // Only stop mode is cleared. Slow mode and any running StopTime coroutines are left alone.
+        // Stop mode is cleared and the controlled items are pushed again at once. Slow mode and any
+        // running StopTime coroutines are left alone.
         settings.inStopMode = false;
+
+        foreach (var movable in _controlledMovables)
+        {
+            movable.MoveToPointWithSpeed(endPoint.position, settings.ConveyorSpeed);
+        }
     }
 }

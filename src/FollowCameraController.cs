@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 using Sirenix.OdinInspector;
 
 public class FollowCameraController : MonoBehaviour
@@ -8,6 +9,7 @@ public class FollowCameraController : MonoBehaviour
 	
 	private Camera _camera;
 	private Transform _target;
+	private UnityAction _onSettingsChanged;
 	
 	public Transform Target
 	{
@@ -28,10 +30,17 @@ public class FollowCameraController : MonoBehaviour
 		_camera = GetComponent<Camera>();
 		// Pressing the settings button in play mode re-applies the offset and rotation to this
 		// camera without re-parenting it.
-		settings.onValueChanged.AddListener(()=>
+		_onSettingsChanged = ()=>
 		{
 			UpdateOffset(settings.positionOffset);
-		});
+		};
+		settings.onValueChanged.AddListener(_onSettingsChanged);
+	}
+	
+	private void OnDestroy()
+	{
+		// The settings asset outlives the camera, so the listener leaves with the camera.
+		settings.onValueChanged.RemoveListener(_onSettingsChanged);
 	}
 	
 	public void UpdateOffset(Vector3 offset)

@@ -52,8 +52,11 @@ public class GrabController : MonoBehaviour
 
     public void AddAvailableItem(Component item)
     {
-        // A non-PickUp component becomes null and is still added to the list.
-        AddAvailableItem(item as PickUp);
+        // A non-PickUp component is not added.
+        if (item is PickUp)
+        {
+            AddAvailableItem(item as PickUp);
+        }
     }
 
     public void RemoveAvailableItem(PickUp item)

@@ -20,9 +20,10 @@ class LocalizedText : SerializedMonoBehaviour
 
     private void OnEnable()
     {
-        // Subscribed only while enabled, so a disabled object misses language changes until it is
-        // enabled again.
+        // Subscribed only while enabled; the text is re-read here for a change missed while
+        // disabled.
         LocalizationSettings.Instance.languageChanged += UpdateText;
+        _component.text = text.Value;
     }
 
     private void OnDisable()

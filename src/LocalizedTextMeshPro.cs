@@ -21,8 +21,9 @@ public class LocalizedTextMeshPro : SerializedMonoBehaviour
     private void OnEnable()
     {
         // Subscribed only while enabled, and unsubscribed in OnDisable so a destroyed object is
-        // not called.
+        // not called. The text is re-read for a change missed while disabled.
         LocalizationSettings.Instance.languageChanged += UpdateText;
+        _component.text = text.Value;
     }
 
     private void OnDisable()

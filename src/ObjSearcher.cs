@@ -76,11 +76,11 @@ public class ObjSearcher : MonoBehaviour
 
         if (ignoreDisabled)
         {
-            // Pending disabled components are dropped when they leave, and reported once their
-            // behaviour becomes enabled while still overlapping.
+            // Pending disabled components are dropped when they leave or are destroyed, and reported
+            // once their behaviour becomes enabled while still overlapping.
             foreach (DisabledComponent pair in disabled.ToList())
             {
-                if (!pair.collider.bounds.Intersects(_collider.bounds))
+                if (pair.collider == null || !pair.collider.bounds.Intersects(_collider.bounds))
                 {
                     disabled.Remove(pair);
                     continue;

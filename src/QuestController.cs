@@ -32,11 +32,13 @@ public class QuestController : MonoBehaviour
         set
         {
             currentQuest = value;
+            _completed = false;
             onNewQuest.Invoke(CurrentQuest);
         }
     }
 
     private int _counterLvl;
+    private bool _completed;
     private Coroutine questTimer;
     IEnumerator QuestTimer()
     {
@@ -64,9 +66,11 @@ public class QuestController : MonoBehaviour
 
     private void Awake()
     {
-        // Every completion pays out the quest's reward through onQuestReward.
+        // Every completion stops the timer and pays out the quest's reward through onQuestReward.
         onQuestCompletion.AddListener((info) =>
         {
+            _completed = true;
+            StopCoroutine(questTimer);
             onQuestReward.Invoke(info.reward);
         });
     }
@@ -142,6 +146,7 @@ public class QuestController : MonoBehaviour
 
     public void FailQuest()
     {
+        StopCoroutine(questTimer);
         onQuestFailed.Invoke(CurrentQuest);
     }
     public void DebugCompleteQuest()
@@ -166,8 +171,9 @@ public class QuestController : MonoBehaviour
 
     public void CheckCompletion(QuestInfo quest)
     {
-        // Complete only when every task reached its count; an empty task list counts as complete.
-        if (quest.tasks.TrueForAll(x => x.Current == x.Count))
+        // Complete only when every task reached its count, once a quest run; an empty task list
+        // counts as complete.
+        if (!_completed && quest.tasks.TrueForAll(x => x.Current == x.Count))
         {
             onQuestCompletion.Invoke(quest);
         }
@@ -182,7 +188,7 @@ public class QuestController : MonoBehaviour
     public void IncrementTaskByTarget(Component target)
     {
         // Looks for TaskTarget on the same object only, not on children.
-        var result = (target as Behaviour).GetComponent<TaskTarget>();
+        var result = target.GetComponent<TaskTarget>();
 
         if (result != null)
         {

@@ -43,6 +43,7 @@ public class JobTests : Play
         Assert.Equal(2, Items.Length);
         Do("tap Start", "wait 2");
         Assert.Equal(4, Items.Length);
+        Assert.Equal(z + 3, item.transform.position.z, 0);
         Do("wait 2");
         z = item.transform.position.z;
         Do("tap Slow", "wait 1");
@@ -102,6 +103,8 @@ public class JobTests : Play
         float timer = Find<Slider>("Timer").value;
         Do("wait 1");
         Assert.Equal(timer - 1, Find<Slider>("Timer").value, 1);
+        Quest.IncrementTaskByTarget(Items.First(i => i.name.StartsWith("Cherry")).GetComponent<Collider>());
+        Assert.Equal("0/1 1/2", Counts);
         GrabUntil(() => Find<Button>("Next") != null);
         Assert.Equal("1/1 2/2", Counts);
         Assert.Equal("100", TextOf("Money"));
@@ -121,7 +124,7 @@ public class JobTests : Play
         Do("tap Fail", "tap Retry", "tap Fail", "tap Retry", "tap Fail", "tap Retry");
         Assert.Equal("0/1 0/2", Counts);
         Assert.Equal(2, log.Count(l => l == "Ads: large banner requested"));
-        Do("tap Complete", "tap Double");
+        Do("tap Complete", "tap Help", "tap Double");
         Assert.Equal("200", TextOf("Money"));
         Assert.Equal("+200", TextOf("Reward"));
         Assert.Null(Find<Button>("Double"));
@@ -197,10 +200,16 @@ public class JobTests : Play
         Do("lang russian");
         Assert.Equal("Скины", TextOf("Title"));
         Assert.Equal("Играть", Find<TextMeshProUGUI>("Play").text);
+        var play = Find<LocalizedTextMeshPro>("Play");
+        play.enabled = false;
         Do("lang english");
+        play.enabled = true;
         Assert.Equal("Skins", TextOf("Title"));
+        Assert.Equal("Play", Find<TextMeshProUGUI>("Play").text);
         Do("lang russian", "tap Play", "wait 0.2");
         Assert.Equal("Возьми яблоко и две вишни", TextOf("Description"));
+        Do("tap Complete", "tap Next", "lang english", "tap Complete");
+        Assert.Equal("Quest complete!", TextOf("WinPanelTitle"));
     }
 
     [Fact]
@@ -230,7 +239,8 @@ public class JobTests : Play
     [Fact]
     public void StartUpFiresEventsAndDisablesAndDestroysMarkedObjects()
     {
-        Start();
+        Start(() => Engine.Prefab("Marked").AddComponent<DestroyOnStart>());
+        Assert.NotNull(Resources.FindObjectsOfTypeAll<DestroyOnStart>().SingleOrDefault(d => d.name == "Marked" && d != null));
         Assert.Equal("Showcase", Object.FindObjectsOfType<DestroyOnStart>().Single().name);
         Assert.Null(Find<LoadingScreen>("Loading"));
         Assert.NotNull(Engine.Get<GameObject>(Find<PlayerInstance>("Preview"), "_instance"));

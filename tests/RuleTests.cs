@@ -107,6 +107,8 @@ public class RuleTests : Play
         Do("wait 1");
         Assert.NotNull(Find<Button>("Retry"));
         Assert.Empty(Items);
+        Do("tap Retry", "tap Complete", "tap Speed1", "wait 46");
+        Assert.Null(Find<Button>("Retry"));
     }
 
     [Fact]
@@ -137,6 +139,13 @@ public class RuleTests : Play
         item.SetActive(false);
         Engine.Run(0.1f);
         Assert.Empty(available);
+        pickUp.enabled = false;
+        item.SetActive(true);
+        Engine.Run(0.1f);
+        Object.Destroy(item);
+        Engine.Log = log.Add;
+        Engine.Run(0.1f);
+        Assert.Empty(log);
     }
 
     [Fact]
@@ -145,6 +154,7 @@ public class RuleTests : Play
         Engine.Reset();
         var grab = new GameObject("Player").AddComponent<GrabController>();
         int grabs = 0;
+        grab.AddAvailableItem(new GameObject("Wall").AddComponent<BoxCollider>());
         grab.GrabRandom();
         grab.DropCurrent();
         foreach (string name in new[] { "A", "B" })
