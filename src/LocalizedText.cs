@@ -23,7 +23,7 @@ class LocalizedText : SerializedMonoBehaviour
         // Subscribed only while enabled; the text is re-read here for a change missed while
         // disabled.
         LocalizationSettings.Instance.languageChanged += UpdateText;
-        _component.text = text.Value;
+        UpdateText(LocalizationSettings.Instance.CurrentLanguage);
     }
 
     private void OnDisable()

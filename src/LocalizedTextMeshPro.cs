@@ -23,7 +23,7 @@ public class LocalizedTextMeshPro : SerializedMonoBehaviour
         // Subscribed only while enabled, and unsubscribed in OnDisable so a destroyed object is
         // not called. The text is re-read for a change missed while disabled.
         LocalizationSettings.Instance.languageChanged += UpdateText;
-        _component.text = text.Value;
+        UpdateText(LocalizationSettings.Instance.CurrentLanguage);
     }
 
     private void OnDisable()

@@ -239,8 +239,9 @@ public class JobTests : Play
     [Fact]
     public void StartUpFiresEventsAndDisablesAndDestroysMarkedObjects()
     {
-        Start(() => Engine.Prefab("Marked").AddComponent<DestroyOnStart>());
-        Assert.NotNull(Resources.FindObjectsOfTypeAll<DestroyOnStart>().SingleOrDefault(d => d.name == "Marked" && d != null));
+        DestroyOnStart marked = null;
+        Start(() => marked = Engine.Prefab("Marked").AddComponent<DestroyOnStart>());
+        Assert.True(marked != null);
         Assert.Equal("Showcase", Object.FindObjectsOfType<DestroyOnStart>().Single().name);
         Assert.Null(Find<LoadingScreen>("Loading"));
         Assert.NotNull(Engine.Get<GameObject>(Find<PlayerInstance>("Preview"), "_instance"));
