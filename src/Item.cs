@@ -37,13 +37,12 @@ public class Item : SerializedMonoBehaviour, ConveyorController.IMovable, Convey
                 return identityComponent;
             }
             
-            var flags = (System.Reflection.BindingFlags) ( System.Reflection.BindingFlags.Instance |
-                                                       System.Reflection.BindingFlags.Public |
-                                                       System.Reflection.BindingFlags.NonPublic);
+            var flags = System.Reflection.BindingFlags.Instance |
+                        System.Reflection.BindingFlags.Public |
+                        System.Reflection.BindingFlags.NonPublic;
             // Reads the named instance field through reflection. An unknown name makes GetField
             // return null, and the call then throws.
-            var result = identityComponent.GetType().GetField(variableName, flags).GetValue(identityComponent);
-            return result;
+            return identityComponent.GetType().GetField(variableName, flags).GetValue(identityComponent);
         }
     }
 
