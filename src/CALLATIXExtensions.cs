@@ -48,8 +48,6 @@ public static class CALLATIXExtensions
         }
 
         RaycastHit hit;
-        Vector3 heading = toCheck.transform.position - origin.transform.position;
-        Vector3 direction = heading.normalized;
 
         // Casts from the camera to the bounds centre; hitting nothing also counts as visible.
         if (Physics.Linecast(origin.transform.position, toCheck.GetComponentInChildren<Renderer>().bounds.center, out hit))
