@@ -46,9 +46,8 @@ public class FollowCameraController : MonoBehaviour
 	public void UpdateOffset(Vector3 offset)
 	{
 		transform.localPosition = offset;
-		// Multiplying by the identity leaves the Euler vector unchanged. The rotation is the
-		// settings rotation in the target's local space.
-		transform.localRotation = Quaternion.Euler(Quaternion.identity * settings.followRotation);
+		// The rotation is the settings rotation in the target's local space.
+		transform.localRotation = Quaternion.Euler(settings.followRotation);
 	}
 	
 	private void OnTargetSet()
