@@ -17,7 +17,7 @@ public class SkinInfo : SerializedScriptableObject
     {
         // The save key is the prefix plus the asset name, so renaming a skin resets its owned
         // state.
-        get => PlayerPrefs.GetInt(skinsPrefsBase + this.name, 0) == 1 ? true : false;
+        get => PlayerPrefs.GetInt(skinsPrefsBase + this.name, 0) == 1;
         set => PlayerPrefs.SetInt(skinsPrefsBase + this.name, value? 1 : 0);
     }
 

@@ -29,8 +29,7 @@ public class TransformSetter : MonoBehaviour
         debug.print("Transform setter. Trying to search helper in " + searchObj.name);
        
         // Takes the first TransformSetterHelper in the search object's hierarchy as the anchor.
-        var current = searchObj.GetComponentInChildren<TransformSetterHelper>().transform;
-        SetTransformByAnother(current);
+        SetTransformByAnother(searchObj.GetComponentInChildren<TransformSetterHelper>().transform);
     }
 
     public void SetObject(Component obj)

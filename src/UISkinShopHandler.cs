@@ -29,7 +29,7 @@ public class UISkinShopHandler : SerializedMonoBehaviour
     public void SelectSkin(SkinInfo info)
     {
         currentSkin = info;
-        skinCostPlace.text = info.cost.ToString(); ;
+        skinCostPlace.text = info.cost.ToString();
         onSkinOpenState.Invoke(info.IsOpened);
         onSkinBuyAviabilityState.Invoke(info.cost <= cash.Money);
     }

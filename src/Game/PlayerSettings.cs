@@ -38,8 +38,7 @@ namespace Game
         public void ShiftCurrentSkin(int steps)
         {
             // Wraps in both directions; e.g. 5 skins, index 1, step -3: (5 + 1 - 3) % 5 = 3.
-            var current = (skins.Count + CurrentSkin + steps % skins.Count) % skins.Count;
-            CurrentSkin = current;
+            CurrentSkin = (skins.Count + CurrentSkin + steps % skins.Count) % skins.Count;
         }
 
         public SkinInfo GetCurrentSkinInfo()
