@@ -23,13 +23,13 @@ public class ComponentStateSetter : SerializedMonoBehaviour
     public void EnableComponent(GameObject obj)
     {
         // Searches the object and its children and takes the first match of that exact type.
-        Component obj2 = obj.GetComponentInChildren(componentType.GetType());
-        (obj2 as Behaviour).enabled = true;
+        Component component = obj.GetComponentInChildren(componentType.GetType());
+        (component as Behaviour).enabled = true;
     }
 
     public void DisableComponent(GameObject obj)
     {
-        Component obj2 = obj.GetComponentInChildren(componentType.GetType());
-        (obj2 as Behaviour).enabled = false;
+        Component component = obj.GetComponentInChildren(componentType.GetType());
+        (component as Behaviour).enabled = false;
     }
 }

@@ -198,20 +198,20 @@ public class QuestController : MonoBehaviour
 
     public void IncrementRandomly()
     {
-        var dict = CurrentQuest.tasks.FindAll(x => x.Current < x.Count);
+        var unfinishedTasks = CurrentQuest.tasks.FindAll(x => x.Current < x.Count);
         int count = bonusIncrement;
 
         // Stops early when every task is full; e.g. bonus 3 with one task missing 1 adds only 1.
-        while (count > 0 && dict.Count > 0)
+        while (count > 0 && unfinishedTasks.Count > 0)
         {
-            var rnd = Random.Range(0, dict.Count);
-            dict[rnd].Current += 1;
+            var rnd = Random.Range(0, unfinishedTasks.Count);
+            unfinishedTasks[rnd].Current += 1;
             count -= 1;
 
-            if (dict[rnd].Current == dict[rnd].Count)
+            if (unfinishedTasks[rnd].Current == unfinishedTasks[rnd].Count)
             {
                 // Full tasks leave the pool so no increment is wasted.
-                dict.RemoveAt(rnd);
+                unfinishedTasks.RemoveAt(rnd);
             }
         }
 
